@@ -31,6 +31,7 @@ namespace NORTERIX
             }
         }
         public void OpenLight(bool v) {
+            Vuforia.CameraDevice.Instance.SetFlashTorchMode(v);
         }
 
         public static void StartRecord() {
@@ -43,7 +44,7 @@ namespace NORTERIX
         }
 
         public static void StopRecord() {
-            jo.Call("startRecord");
+            jo.Call("stopRecord");
         }
 
         public void OnMsgReceived(string msg)
