@@ -1,0 +1,7 @@
+namespace NORTERIX
+{
+public enum ModeSystemType
+{
+    Navigation
+}
+}

@@ -1,0 +1,11 @@
+namespace NORTERIX
+{
+public enum PanelType
+{
+    MenuPanel,
+    CityPanel,
+    FoodPanel,
+    TopPanel,
+    AudioMenuPanel
+}
+}
