@@ -72,12 +72,8 @@ public class UISystem : MonoBehaviour
     /*顶栏返回*/
     void OnClickBack()
     {
-        if (panelStack.Count > 0)
-        {
-            HidePanel(panelStack.Peek().panelType);
-        }
         HidePanel(PanelType.TopPanel);
-        // FoodPanel.Hide has already left the food sub-system; any other one is left here.
+        // Exit closes the sub-system's page; for food, FoodPanel.Hide then finds the stack empty.
         NavigationSystem s = SystemManager.Instance.GetCurrentSys<NavigationSystem>(ModeSystemType.Navigation);
         if (s != null && s.systemStack.Count > 0)
         {

@@ -195,9 +195,9 @@ public class JobTests : IDisposable
     public void BackClosesThePageExitsTheSubSystemAndPlaysTheIntro()
     {
         Recognise();
-        Open("CityButton");
-        Run("click Canvas/TopPanel/Back");
-        Assert.False(Shown("Canvas/CityPanel") || Shown("Canvas/TopPanel") || Shown(Content + "Scenery"));
+        Open("AnimationButton");
+        Assert.Contains("trigger=startAnimator", Run("click Canvas/TopPanel/Back", "show " + Content + "Main"));
+        Assert.False(Shown("Canvas/AudioMenuPanel") || Shown("Canvas/TopPanel") || Shown(Content + "Boat"));
         Assert.Empty(Navigation().systemStack);
     }
 
@@ -216,6 +216,7 @@ public class JobTests : IDisposable
         Recognise();
         Open("AnimationButton");
         Assert.Contains("speed=0 clip=bgm paused", Run("send CloudImageTarget OnTrackingLost", "show " + Content + "Boat"));
+        Assert.True(Shown("Canvas/TopPanel"));
         Assert.Contains("speed=1 clip=bgm playing", Run("send CloudImageTarget OnTrackingFound", "show " + Content + "Boat"));
     }
 
@@ -248,6 +249,7 @@ public class JobTests : IDisposable
         Recognise("{\"prefix\":\"leifeng\",\"title\":\"雷峰塔\"}");
         Assert.False(first.isSystemActive);
         Assert.Empty(UISystem.Instance.foodSpriteMap);
+        Assert.False(Shown("CloudImageTarget/xihu(Clone)"));
         Assert.True(Shown("CloudImageTarget/leifeng(Clone)/Main"));
         Assert.Contains("no active object", Run("send CloudRecognition OnNewSearchResult " + Xihu, "show " + Menu + "Download"));
     }
@@ -257,6 +259,7 @@ public class JobTests : IDisposable
     {
         Run("send RecoManager OnMsgReceived 录像已保存");
         Assert.Equal("录像已保存", TextOf("Canvas/Popup/Message"));
+        Assert.False(Shown("Canvas/Popup/Cancel"));
         string calls = Run("send RecoManager StartRecord", "send RecoManager StopRecord");
         Assert.Contains("currentActivity.startRecord()", calls);
         Assert.Contains("currentActivity.stopRecord()", calls);
