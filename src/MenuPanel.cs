@@ -48,10 +48,10 @@ public class MenuPanel : BasePanel
     List<string> fileNames = new List<string>();
     List<string> selectFiles = new List<string>();
     /// <summary>
-    /// Maps the display name shown in the list to the stored file name, so a checked row can be
-    /// turned back into the file to delete.
+    /// Maps each row to the stored file name it shows, so a checked row can be turned back into
+    /// the file to delete, also when two files share a display name.
     /// </summary>
-    Dictionary<string, string> projectFileDic = new Dictionary<string, string>();//文本映射，通过文本找文件名  资源文件和映射里面的文件相等的时候 提取文件名等于列表名字 删除文件名对应的文件
+    Dictionary<string, string> projectFileDic = new Dictionary<string, string>();//行映射，通过列表行找文件名 删除文件名对应的文件
 
     DemoScript screenManagerScript;//Demo截屏类
 
@@ -296,11 +296,9 @@ public class MenuPanel : BasePanel
             item.Find("Label").GetComponent<Text>().text = realName;
             item.Find("Size").GetComponent<Text>().text = size;
 
-            // If two files share a display name, only the first is kept, so deleting either row
-            // removes that first file.
-            if (!projectFileDic.ContainsKey(realName))
+            if (!projectFileDic.ContainsKey(item.name))
             {
-                projectFileDic[realName] = fileNames[i];
+                projectFileDic[item.name] = fileNames[i];
             }
         }
         //tip
@@ -397,10 +395,8 @@ public class MenuPanel : BasePanel
             {
                 if (resourceScrollRoot.GetChild(i).gameObject.activeInHierarchy && resourceScrollRoot.GetChild(i).GetComponent<Toggle>().isOn)
                 {
-                    string realFile = projectFileDic[resourceScrollRoot.GetChild(i).transform.Find("Label").GetComponent<Text>().text];//文件名=列表映射
+                    string realFile = projectFileDic[resourceScrollRoot.GetChild(i).name];//文件名=列表映射
 
-                    // Duplicate display names map to the same file, so the list is deduplicated
-                    // before any file is deleted.
                     if (!selectFiles.Contains(realFile))
                     {
                         selectFiles.Add(realFile);

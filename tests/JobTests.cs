@@ -241,6 +241,16 @@ public class JobTests : IDisposable
     }
 
     [Fact]
+    public void CheckedRowDeletesItsOwnFileWhenDisplayNamesRepeat()
+    {
+        Recognise();
+        Recognise("{\"prefix\":\"leifeng\",\"title\":\"西湖\"}");
+        Run("click " + Buttons + "file", "click " + Resources + "Viewport/Content/Item3", "click " + Resources + "Bottom/Delete", "click Canvas/Popup/OK");
+        Assert.DoesNotContain("xihu_audio", ResourceSystem.Instance.GetLocalResourceFileName());
+        Assert.Equal(5, ResourceSystem.Instance.GetLocalResourceFileName().Count);
+    }
+
+    [Fact]
     public void NewTargetQuitsAndReleasesTheCurrentOne()
     {
         Recognise();
