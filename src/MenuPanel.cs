@@ -269,6 +269,7 @@ public class MenuPanel : BasePanel
                 prefab.transform.parent = resourceScrollRoot;
                 prefab.transform.localScale = new Vector3(1, 1, 1);
                 prefab.transform.localPosition = new Vector3(prefab.transform.localPosition.x, prefab.transform.localPosition.y, 0);
+                prefab.GetComponent<Toggle>().onValueChanged.AddListener(OnSelectSingle);
             }
         }
         else
@@ -286,9 +287,6 @@ public class MenuPanel : BasePanel
 
             item.gameObject.SetActive(true);
             item.GetComponent<Toggle>().isOn = false;
-            // Rows are reused on every open, so this adds one more handler each time and a toggle
-            // change runs OnSelectSingle once per open so far.
-            item.GetComponent<Toggle>().onValueChanged.AddListener(OnSelectSingle);
             //赋值
             string realName = PlayerPrefs.GetString(fileNames[i]);
             string size = PlayerPrefs.GetFloat(realName).ToString() + "MB";
