@@ -54,8 +54,10 @@ namespace NORTERIX
                 Button two = expTrans.Find("Two").GetComponent<Button>();
                 one.gameObject.SetActive(true);
                 two.gameObject.SetActive(false);
-                // These listeners are added only on the first open, so each button gets one
-                // handler and not one per Show.
+                // Another food system's first open finds the handlers already there, so they are
+                // removed first and each button keeps one.
+                one.onClick.RemoveAllListeners();
+                two.onClick.RemoveAllListeners();
                 one.onClick.AddListener(delegate ()
                 {
                     one.gameObject.SetActive(false);

@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() => new List<UnityAction>(calls).ForEach(c => c());
     }
 
