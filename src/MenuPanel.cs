@@ -24,7 +24,7 @@ public class MenuPanel : BasePanel
     Button noticeBtn;
     Button aboutBtn;
 
-    Transform checkResurcePanle;
+    Transform checkResourcePanel;
     Transform resourceScrollRoot;
     Button resourcePanelCloseBtn;
     Button selectBtn;
@@ -89,11 +89,11 @@ public class MenuPanel : BasePanel
         helpBtn.onClick.AddListener(OnClickHelp);
         noticeBtn.onClick.AddListener(OnClickNotice);
         aboutBtn.onClick.AddListener(OnClickAbout);
-        checkResurcePanle = trans.Find("CheckResourcePanel");
-        resourceScrollRoot = checkResurcePanle.Find("Viewport").Find("Content");
-        resourcePanelCloseBtn = checkResurcePanle.Find("CloseButton").GetComponent<Button>();
+        checkResourcePanel = trans.Find("CheckResourcePanel");
+        resourceScrollRoot = checkResourcePanel.Find("Viewport").Find("Content");
+        resourcePanelCloseBtn = checkResourcePanel.Find("CloseButton").GetComponent<Button>();
         resourcePanelCloseBtn.onClick.AddListener(delegate () {
-            checkResurcePanle.gameObject.SetActive(false);
+            checkResourcePanel.gameObject.SetActive(false);
             //打开相机界面
             bool loading = ResourceSystem.Instance.GetLoadingObject().activeInHierarchy;
             // The top bar and audio menu come back only while a target is in focus and not loading
@@ -108,13 +108,13 @@ public class MenuPanel : BasePanel
             }
         });
 
-        selectBtn = checkResurcePanle.Find("Bottom").Find("SelectAll").GetComponent<Button>();
+        selectBtn = checkResourcePanel.Find("Bottom").Find("SelectAll").GetComponent<Button>();
         selectAllGo = selectBtn.transform.Find("Background/Checkmark").gameObject;
-        deleteBtn = checkResurcePanle.Find("Bottom").Find("Delete").GetComponent<Button>();
-        tip = checkResurcePanle.Find("Tip");
+        deleteBtn = checkResourcePanel.Find("Bottom").Find("Delete").GetComponent<Button>();
+        tip = checkResourcePanel.Find("Tip");
         selectNum = selectBtn.transform.Find("Label").GetComponent<Text>();
         selectBtn.onClick.AddListener(OnClickSelectA);
-        deleteBtn.onClick.AddListener(OnClickDelect);
+        deleteBtn.onClick.AddListener(OnClickDelete);
         helpPanel = trans.Find("HelpPanel");
         helpClose = helpPanel.Find("Close").GetComponent<Button>();
         helpClose.onClick.AddListener(OnClickHelp);
@@ -132,7 +132,7 @@ public class MenuPanel : BasePanel
         lightBtn = noticeTrans.Find("Light").GetComponent<Toggle>();
         lightBtn.onValueChanged.AddListener(OnClickLight);
         lightBtn.gameObject.SetActive(false);
-        checkResurcePanle.gameObject.SetActive(false);
+        checkResourcePanel.gameObject.SetActive(false);
 
         attachToARCamera = GameObject.Find("AttachToARCamera");
         // Fetched by component name, so a missing component yields null and later recording calls
@@ -221,7 +221,7 @@ public class MenuPanel : BasePanel
         menuObj.gameObject.SetActive(true);
         noticeTrans.gameObject.SetActive(true);
         recoTrans.gameObject.SetActive(true);
-        checkResurcePanle.gameObject.SetActive(false);
+        checkResourcePanel.gameObject.SetActive(false);
         download2dTrans.gameObject.SetActive(false);
         loadTrans.gameObject.SetActive(false);
 
@@ -246,7 +246,7 @@ public class MenuPanel : BasePanel
     void OnClickCheckResource()
     {
         UISystem.Instance.HidePanel(PanelType.TopPanel);
-        checkResurcePanle.gameObject.SetActive(true);
+        checkResourcePanel.gameObject.SetActive(true);
         hideAudioMenu = false;
         if (UISystem.Instance.audioMenuPanel.isShowing)
         {
@@ -381,7 +381,7 @@ public class MenuPanel : BasePanel
         deleteBtn.interactable = select;
     }
 
-    void OnClickDelect()
+    void OnClickDelete()
     {
         // Nothing is deleted until the popup is confirmed.
         UISystem.Instance.ShowPopup("是否确认删除资源", false, false, null, delegate ()
