@@ -67,7 +67,7 @@ namespace NORTERIX
             AudioSystem.Instance.PreLoadSfx(audioName, audio);
             // A new place always starts in the stopped state with the play icon, whatever the
             // previous place was doing.
-            StopDrag(false);
+            SetPlayState(false);
             listener.ReturnToZero();
         }
 
@@ -87,10 +87,10 @@ namespace NORTERIX
         /// Forces the play state to the given value and redraws the button, for callers that stop
         /// or resume narration from outside this panel.
         /// </summary>
-        public void StopDrag(bool stap)
+        public void SetPlayState(bool play)
         {
-            isPlay = stap;
-            SwitchToPlay(stap);
+            isPlay = play;
+            SwitchToPlay(play);
         }
 
         public void PlayAudio()
