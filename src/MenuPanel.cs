@@ -66,19 +66,19 @@ public class MenuPanel : BasePanel
     public MenuPanel(PanelType t, Transform trans) : base(t, trans)
     {
         screenManagerScript = UISystem.Instance.GetComponent<DemoScript>();
-        menuObj = trans.Find("MenuObj").transform;
-        background = trans.Find("Back/Background").transform;
-        noticeTrans = trans.Find("Notice").transform;
-        recoTrans = trans.Find("RecoPanel").transform;
-        download2dTrans = trans.Find("Download").transform;
-        loadTrans = trans.Find("Load").transform;
+        menuObj = trans.Find("MenuObj");
+        background = trans.Find("Back/Background");
+        noticeTrans = trans.Find("Notice");
+        recoTrans = trans.Find("RecoPanel");
+        download2dTrans = trans.Find("Download");
+        loadTrans = trans.Find("Load");
         downloadText = download2dTrans.Find("Size").GetComponent<Text>();
         menuAni = menuObj.GetComponent<Animator>();
         menuButton = menuObj.Find("MenuOption").Find("MenuButton").GetComponent<Button>();
         menuButton.onClick.AddListener(OnClickMenuButton);
         menuCloseBtn = menuObj.Find("MenuOption").Find("CloseButton").GetComponent<Button>();
         menuCloseBtn.onClick.AddListener(OnClickMenuBack);
-        buttonRoot = menuObj.Find("Scroll View").Find("Viewport").Find("Content").transform;
+        buttonRoot = menuObj.Find("Scroll View").Find("Viewport").Find("Content");
         fileBtn = buttonRoot.Find("file").GetComponent<Button>();
         moreBtn = buttonRoot.Find("more").GetComponent<Button>();
         helpBtn = buttonRoot.Find("help").GetComponent<Button>();
@@ -95,7 +95,6 @@ public class MenuPanel : BasePanel
         resourcePanelCloseBtn.onClick.AddListener(delegate () {
             checkResourcePanel.gameObject.SetActive(false);
             //打开相机界面
-            bool loading = ResourceSystem.Instance.GetLoadingObject().activeInHierarchy;
             // The top bar and audio menu come back only while a target is in focus and not loading
             // under it, or while content is attached to the camera point.
             if ((CloudRecoTrackableEventHandler.Instance.focusOn && !ResourceSystem.Instance.LoadingUnderCloudRecoTarget()) || ResourceSystem.Instance.cameraPoint.transform.childCount > 0)
@@ -300,9 +299,9 @@ public class MenuPanel : BasePanel
             }
         }
         //tip
-        tip.gameObject.SetActive(fileNames.Count == 0 ? true : false);
-        deleteBtn.gameObject.SetActive(fileNames.Count == 0 ? false : true);
-        selectBtn.gameObject.SetActive(fileNames.Count == 0 ? false : true);
+        tip.gameObject.SetActive(fileNames.Count == 0);
+        deleteBtn.gameObject.SetActive(fileNames.Count != 0);
+        selectBtn.gameObject.SetActive(fileNames.Count != 0);
         //赋值
         selectNum.text = string.Format("全选({0:G})", fileNames.Count);
         // Delete stays disabled until a row is checked.

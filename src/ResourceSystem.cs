@@ -113,11 +113,6 @@ public class ResourceSystem : MonoBehaviour
         PlayerPrefs.DeleteKey(file);
     }
 
-    public GameObject GetLoadingObject()
-    {
-        return loadingObject;
-    }
-
     public bool LoadingUnderCloudRecoTarget()
     {
         return loadingObject.activeInHierarchy && loadingObject.transform.parent == cloudRecoTarget.transform;
