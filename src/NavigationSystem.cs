@@ -1,7 +1,6 @@
 using UnityEngine;
 
 namespace NORTERIX {
-	using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 /// <summary>
@@ -112,7 +111,7 @@ public class NavigationSystem : BaseSystem
     public override void EnterSubSystem() {
         // Throws KeyNotFoundException if currentBtn is null or was never clicked, since the
         // indexer is used directly.
-        var system = btnSystemMap[currentBtn] as SubSystem;
+        var system = btnSystemMap[currentBtn];
         if (system != null) {
             currentSubSystem = system;
             systemStack.Push(system);
